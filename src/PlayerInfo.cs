@@ -1,0 +1,9 @@
+public class PlayerInfo {
+
+	public string code;
+	public int x;
+	public int y;
+
+	public int beforeX;
+	public int beforeY;
+}
