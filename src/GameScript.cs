@@ -65,7 +65,7 @@ public class GameScript : MonoBehaviour
 			createLevelNumbers();
 			setLevelBackground();
 			Debug.Log("lang: "+SystemLanguage.German+"-"+SystemLanguage.Chinese+"-"+SystemLanguage.French+"-"+SystemLanguage.Italian+"-"+SystemLanguage.Russian+"-"+SystemLanguage.Spanish+"-"+SystemLanguage.Arabic);
-			Camera.main.SendMessage("initializeCubescAdvertisement");
+			Camera.main.SendMessage("initializeIxronoAdvertisement");
 
 		}
 		
@@ -99,8 +99,8 @@ public class GameScript : MonoBehaviour
 				}
 				loadedLevel=levelController.LoadLevelData(levelNumber);
 				loadedLevel.height=loadedLevel.level.Count;
-				loadedLevel.width=loadedLevel.level[0].Row.Count;
-				platformCubes=new GameObject[loadedLevel.level.Count,loadedLevel.level[0].Row.Count];
+				loadedLevel.width=loadedLevel.level[0].row.Count;
+				platformCubes=new GameObject[loadedLevel.level.Count,loadedLevel.level[0].row.Count];
 				platform.transform.localPosition=new Vector3(loadedLevel.position.x,loadedLevel.position.y,loadedLevel.position.z);
 				int verticalCount=0;
 				

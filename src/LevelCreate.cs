@@ -89,9 +89,9 @@ public class LevelCreate : MonoBehaviour {
 		
 		// set width and height
 		loadedLevel.height = loadedLevel.level.Count;
-		loadedLevel.width = loadedLevel.level[0].Row.Count;
+		loadedLevel.width = loadedLevel.level[0].row.Count;
 		// set platform cubes
-		platformCubes = new GameObject[loadedLevel.level.Count, loadedLevel.level[0].Row.Count];
+		platformCubes = new GameObject[loadedLevel.level.Count, loadedLevel.level[0].row.Count];
 
 		// create cubes from level data
 		int rowIndex = 0;

@@ -1,0 +1,7 @@
+public class DeletedCube {
+
+	public int i;
+	public int j;
+	public int cubeNumber;
+	public string cubeCode;
+}

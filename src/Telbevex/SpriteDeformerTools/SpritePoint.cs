@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace Telbevex.SpriteDeformerTools
+{
+	[Serializable]
+	public class SpritePoint
+	{
+		public Vector2 spritePosition;
+	}
+}
