@@ -72,7 +72,7 @@ public static class Scene
         GameScript game = camera.GetComponent<GameScript>();
         PanelTransition transition = camera.GetComponent<PanelTransition>();
         SoundController sound = camera.GetComponent<SoundController>();
-        foreach (string clip in new[] { "death-up", "death-down", "level-passed", "button" }) Sound(camera, clip, 1, false);
+        foreach (string clip in new[] { "death-up", "death-down", "level-passed", "button" }) Sound(camera, clip, 3, false);
         foreach (string clip in new[] { "intro", "music1", "music2", "music3" }) Sound(camera, clip, 60, true);
         Advetisement ads = camera.AddComponent<Advetisement>();
         KiraWakeUp kira = camera.AddComponent<KiraWakeUp>();
