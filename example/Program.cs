@@ -3,4 +3,14 @@ using System;
 
 Scene.Load();
 string line;
-while ((line = Console.ReadLine()) != null) Host.Run(line);
+while ((line = Console.ReadLine()) != null)
+{
+    try
+    {
+        Host.Run(line);
+    }
+    catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+    {
+        Console.WriteLine("can't read the command: " + line);
+    }
+}
