@@ -57,7 +57,7 @@ public class Cube : MonoBehaviour
 		if (falling) {
 			breakFadingOut (false);
 		} else {
-			if(cubeInfo.isTimer && !introAnimationWaiting)
+			if(cubeInfo.isTimer && !introAnimationWaiting && !killing)
 			{	if(cubeInfo.timeRemain > 0){
 					cubeInfo.timeRemain -= Time.deltaTime;
 					lifeTimeText.text = cubeInfo.timeRemain.ToString("0");

@@ -133,6 +133,8 @@ public class GameScript : MonoBehaviour
 								objPlayer.transform.localRotation=Quaternion.Euler(0,loadedLevel.rotationY,0);	
 								Player pScript=objPlayer.GetComponent<Player>();
 								pScript.pInfo.code=type;
+								pScript.pInfo.x=(int)position.z*-1;
+								pScript.pInfo.y=(int)position.x;
 								playerCubes.Add(objPlayer);
 								if(cubeInfo.cubeConnected){
 										objPlayer.SetActive(false);
@@ -774,6 +776,7 @@ public class GameScript : MonoBehaviour
 
 		
 		public void nextLevel(){
+				if(isGameOver)return;
 				setNewLevel(selectedLevel);
 				setAllPlayersFinish();
 				setLevelBackground();
@@ -946,7 +949,7 @@ public class GameScript : MonoBehaviour
 				loadLevel(selectedLevel);
 				hideGameOverPanel();
 				showGamePanel();
-				unlockPlayerForIntroAnimation();
+				unlockPlayerForNoIntroAnimation();
 				
 		}
 		

@@ -214,7 +214,7 @@ public class LevelCreate : MonoBehaviour {
 				break;
 
             case "tm":
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				tmp = Instantiate(prefabObjects.getTimerObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
 				tmp.transform.parent = platform.transform;
 				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
 				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);

@@ -92,6 +92,11 @@ public class JobTests : Game
         Do("wait 8");
         Assert.True(Find("Levels").activeSelf);
         Assert.Equal(0, Find("Platform").transform.childCount);
+
+        Level(2, "p f", "e tm01*__02");
+        PlayLevel(2);
+        Do("key RightArrow", "wait 8");
+        Assert.True(Find("Levels").activeSelf);
     }
 
     [Fact]
@@ -108,6 +113,12 @@ public class JobTests : Game
         PlayLevel(2);
         Walk("Right", "Down");
         Assert.True(Bear().falling);
+
+        Restart(1);
+        Level(2, "p_01 o e e e e e", "e e e e e e e", "p_02 o o o o o f");
+        PlayLevel(2);
+        Do(Enumerable.Repeat("key RightArrow", 6).Append("wait 6").ToArray());
+        Assert.Equal(1, new PlayerController().getLastLevel());
     }
 
     [Fact]
@@ -189,6 +200,9 @@ public class JobTests : Game
         Assert.True(Find("GameOver").activeSelf);
         Do("click restart");
         Assert.False(Find("GameOver").activeSelf);
+        Assert.Equal(0, Bear().transform.localPosition.x);
+        Do("wait 1.5");
+        Walk("Right");
         Assert.Equal(0, Bear().transform.localPosition.x);
         Do("click menu", "click levels");
         Assert.True(Find("Levels").activeSelf);

@@ -98,13 +98,17 @@ public class PartTests : Game
         Assert.Equal(12, withBears.platform.transform.childCount);
         Assert.True(new Vector3(5, 0, -2) == cubesOnly.platform.transform.GetChild(9).localPosition);
         Assert.False(cubesOnly.platform.transform.GetChild(5).gameObject.activeSelf);
+
+        Preview(false, 3);
+        Do("wait 0.02");
+        Assert.Equal("9", Find("LifeTime").GetComponent<TextMesh>().text);
     }
 
-    static LevelCreate Preview(bool createPlayer)
+    static LevelCreate Preview(bool createPlayer, int level = 4)
     {
         LevelCreate preview = new GameObject("Preview").AddComponent<LevelCreate>();
         preview.platform = new GameObject("PreviewPlatform");
-        preview.selectedLevelNumber = 4;
+        preview.selectedLevelNumber = level;
         preview.createPlayer = createPlayer;
         return preview;
     }

@@ -98,6 +98,12 @@ public class RuleTests : Game
         Assert.False(Bear().falling);
         Do("wait 1.5");
         Assert.True(Bear().falling);
+
+        Restart(1);
+        Level(2, "tm01*__01 o", "p f");
+        PlayLevel(2);
+        Do("wait 1.5");
+        Assert.False(Bear().falling);
     }
 
     [Fact]
