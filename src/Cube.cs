@@ -207,7 +207,7 @@ public class Cube : MonoBehaviour
 		playerLockParticle.Stop ();
 	}
 
-	public void hideCude()
+	public void hideCube()
 	{
 		GetComponent<MeshRenderer> ().material.shader = Shader.Find("Transparent/Diffuse");
 		cubeHideAnim = true;

@@ -220,7 +220,7 @@ public class GameScript : MonoBehaviour
 								break;	
 						
 						case "td"://transfer destination         
-								objectCube= Instantiate(prefabObjects.getTransferDestionationObject(),new Vector3(position.x,0,position.z), Quaternion.identity) as GameObject;
+								objectCube= Instantiate(prefabObjects.getTransferDestinationObject(),new Vector3(position.x,0,position.z), Quaternion.identity) as GameObject;
 						
 						  		objectCube.transform.parent = platform.transform;
 								objectCube.transform.localPosition=new Vector3(position.x,0,position.z);
@@ -346,7 +346,7 @@ public class GameScript : MonoBehaviour
 										}else if(script.cubeInfo.cubeCode=="t"){
 												
 												script.transportEnterParticle.Play();
-												moveTransferDestionation(script.cubeInfo,player);
+												moveTransferDestination(script.cubeInfo,player);
 												if(SoundController.audioSoundOpen){
 														script.cubeAudio.Play();
 												}
@@ -583,8 +583,8 @@ public class GameScript : MonoBehaviour
 				}
 		}
 		
-		public void moveTransferDestionation(CubeInfo cubeInfo,GameObject player){
-				bool getTransferDestionation=false;
+		public void moveTransferDestination(CubeInfo cubeInfo,GameObject player){
+				bool getTransferDestination=false;
 				for (int i = 0; i < loadedLevel.height; i++) {
 						for (int j = 0; j < loadedLevel.width; j++) {
 								GameObject obj=platformCubes[i,j];
@@ -602,7 +602,7 @@ public class GameScript : MonoBehaviour
 														if(obj.activeSelf==false || script.isDied){
 																playerScript.die();
 														}
-														getTransferDestionation=true;
+														getTransferDestination=true;
 														break;
 												}
 										}
@@ -610,7 +610,7 @@ public class GameScript : MonoBehaviour
 						}
 				}
 				
-				if(!getTransferDestionation){
+				if(!getTransferDestination){
 						DeletedCube removeCube=null;
 						foreach (DeletedCube dc in deletedCubes) {
 								if(dc!=null){
@@ -622,7 +622,7 @@ public class GameScript : MonoBehaviour
 														playerScript.moveToTransferDestination(new Vector3(dc.j,0.5f,-1*dc.i));
 														breakCube(playerScript.pInfo);
 														playerScript.die();
-														getTransferDestionation=true;
+														getTransferDestination=true;
 														break;
 												}
 										}
@@ -891,7 +891,7 @@ public class GameScript : MonoBehaviour
 								GameObject obj=platformCubes[i,j];
 								if(obj!=null){
 										Cube script= obj.GetComponent<Cube>();
-										script.hideCude();
+										script.hideCube();
 								}
 						}
 				}
@@ -1048,13 +1048,13 @@ public class GameScript : MonoBehaviour
 		public void setLevelBackground(){
 				float bgWidth=bgAnimatedImage.GetComponent<RectTransform>().sizeDelta.x;
 				float pos=bgWidth/numberOfLevels;
-				float localScorllWidth=pos*(lastLevel+2);
+				float localScrollWidth=pos*(lastLevel+2);
 				float scrollWidth=0;
-				if(localScorllWidth<bgWidth){
-						if(localScorllWidth<screenWidth){
+				if(localScrollWidth<bgWidth){
+						if(localScrollWidth<screenWidth){
 								scrollWidth=screenWidth+5;
 						}else{
-								scrollWidth=localScorllWidth;
+								scrollWidth=localScrollWidth;
 						}
 				}else{
 						scrollWidth=bgWidth;

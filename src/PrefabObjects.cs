@@ -38,7 +38,7 @@ public class PrefabObjects {
         return Resources.Load("Prefabs/t", typeof(GameObject));
     }
 
-    public Object getTransferDestionationObject() {
+    public Object getTransferDestinationObject() {
         return Resources.Load("Prefabs/td", typeof(GameObject));
     }
 

@@ -35,15 +35,15 @@ namespace Telbevex.SpriteDeformerTools
 		
 		public Vector2 GetClosest(Vector2 point)
 		{
-			Vector2 difrer = point2.spritePosition-point1.spritePosition;
+			Vector2 difference = point2.spritePosition-point1.spritePosition;
 				
-			float mod = difrer.x*difrer.x+difrer.y*difrer.y;
+			float mod = difference.x*difference.x+difference.y*difference.y;
 				
 			// The projection parameter is clamped to 0..1. From (0,0) to (2,0), the point (3,1)
 			// gives 1.5, which is clamped to 1 and returns (2,0).
-			float h = Mathf.Clamp01(((point.x-point1.spritePosition.x)*difrer.x+(point.y-point1.spritePosition.y)*difrer.y)/mod);
+			float h = Mathf.Clamp01(((point.x-point1.spritePosition.x)*difference.x+(point.y-point1.spritePosition.y)*difference.y)/mod);
 			
-			return point1.spritePosition+h*difrer;
+			return point1.spritePosition+h*difference;
 		}
 		
 		public bool ContainsPoint(SpritePoint p)
