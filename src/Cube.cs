@@ -78,14 +78,14 @@ public class Cube : MonoBehaviour
 		}
 		if (killing) {
 			if (goUp) {
-				float firatDonus = Mathf.Atan(upDistance/8 ) + Time.deltaTime ;
+				float upStep = Mathf.Atan(upDistance/8 ) + Time.deltaTime ;
 
 			
 			
-				transform.Translate (Vector3.up * firatDonus);
-				transform.localScale =  Vector3.Lerp(transform.localScale, Vector3.one*0.2f, firatDonus);
+				transform.Translate (Vector3.up * upStep);
+				transform.localScale =  Vector3.Lerp(transform.localScale, Vector3.one*0.2f, upStep);
 
-				upDistance -= firatDonus;
+				upDistance -= upStep;
 				if (upDistance <= 0) {
 					goUp = false;
 					Camera.main.SendMessage("playOlumAsagiSound");
@@ -93,9 +93,9 @@ public class Cube : MonoBehaviour
 					
 					
 					GetComponent<MeshRenderer> ().material.shader = Shader.Find("Transparent/Diffuse");
-					var cubeColor = GetComponent<MeshRenderer> ().materials [0];
+					var cubeMaterial = GetComponent<MeshRenderer> ().materials [0];
 					
-					cubeColor.color = new Color (cubeColor.color.r, cubeColor.color.g, cubeColor.color.b, 0);
+					cubeMaterial.color = new Color (cubeMaterial.color.r, cubeMaterial.color.g, cubeMaterial.color.b, 0);
 				}
 			} else {
 				if(upDelay <= 0 ){

@@ -1004,8 +1004,8 @@ public class GameScript : MonoBehaviour
 		
 		public void clearPlatform(){
 
-				int cm=platform.transform.childCount;
-				for (int i=0;i<cm;i++){
+				int objectCount=platform.transform.childCount;
+				for (int i=0;i<objectCount;i++){
 						Destroy(platform.transform.GetChild(i).gameObject);
 				}
 				platformCubes=null;

@@ -79,10 +79,10 @@ public class KiraWakeUp : MonoBehaviour
             delay = 1.5f;
             index = 0;
             totalTime = 0;
-            Animator animClose = bear.GetComponent<Animator>();
-            animClose.SetTrigger(LOOKBEAR_ANIM_KEY);
-            Animator animClose2 = bearEye.GetComponent<Animator>();
-            animClose2.SetTrigger(OPENEYE_ANIM_KEY);
+            Animator bearAnimator = bear.GetComponent<Animator>();
+            bearAnimator.SetTrigger(LOOKBEAR_ANIM_KEY);
+            Animator bearEyeAnimator = bearEye.GetComponent<Animator>();
+            bearEyeAnimator.SetTrigger(OPENEYE_ANIM_KEY);
         }
     }
 

@@ -109,7 +109,7 @@ public class LevelCreate : MonoBehaviour {
 	 * createCube
 	 */
 	private void createCube(string type, Vector3 position) {
-		GameObject tmp = null;
+		GameObject objectCube = null;
 
 		CubeInfo cubeInfo = recognizeCubeType(type);
 
@@ -125,99 +125,99 @@ public class LevelCreate : MonoBehaviour {
                     pl.pInfo.code = type;
 					playerCubes.Add(player);
 				}
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				// convert cube type to "original cube"
 				cubeInfo.cubeCode = "o";
 				break;
 
 			case "f":
 				// create original cube
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
 			case "o":
 				// create original cube at top
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
 			case "d":
 				// create original cube with 2 health
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				cubeInfo.health =  2;
 				break;
 
 			case "b":
 				// create original cube at top
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
 			case "bc":
 				// create original cube at top
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
 			case "l":
 				// create original cube at top
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
 			case "n":
 				// create original cube at top
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
 			case "t":
 				// create original cube at top
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
             case "td":
 				// create original cube at top
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
             case "rm":
-				tmp = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getOriginalObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 
             case "tm":
-				tmp = Instantiate(prefabObjects.getTimerObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
-				tmp.transform.parent = platform.transform;
-				tmp.transform.localPosition = new Vector3(position.x, 0, position.z);
-				tmp.transform.localRotation = Quaternion.Euler(0, 0, 0);
+				objectCube = Instantiate(prefabObjects.getTimerObject(), new Vector3(position.x, 0, position.z), Quaternion.identity) as GameObject;
+				objectCube.transform.parent = platform.transform;
+				objectCube.transform.localPosition = new Vector3(position.x, 0, position.z);
+				objectCube.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				break;
 			
 		}
@@ -228,16 +228,16 @@ public class LevelCreate : MonoBehaviour {
 				if(cubeInfo.cubeConnectedCode == "rm") {
 					// do nothing
 				} else {
-					tmp.SetActive(false);
+					objectCube.SetActive(false);
 				}
 			}
 
 			// setting original cube	
-			Cube originalCube = tmp.GetComponent<Cube>();
+			Cube originalCube = objectCube.GetComponent<Cube>();
 			originalCube.cubeInfo = cubeInfo;
 		}
 
-		platformCubes[(int) position.z * -1, (int) position.x] = tmp;
+		platformCubes[(int) position.z * -1, (int) position.x] = objectCube;
 	}
 
 	/**

@@ -198,8 +198,8 @@ public class Player : MonoBehaviour {
 		if(falling) {
 			if(fallDelayTotal >= fallDelay) {
 
-				Vector3 once = new Vector3(transform.position.x, -100.0f, transform.position.z);
-				transform.position = Vector3.Lerp(transform.position, once, fallSpeed * 0.01f * Time.deltaTime);
+				Vector3 pos = new Vector3(transform.position.x, -100.0f, transform.position.z);
+				transform.position = Vector3.Lerp(transform.position, pos, fallSpeed * 0.01f * Time.deltaTime);
 
 				// falling done
 				if(transform.position.y <= stopFallPosition)  {
@@ -266,17 +266,17 @@ public class Player : MonoBehaviour {
 			if(hideplayerAnimationDelay > 0.0f) {
 				hideplayerAnimationDelay -= Time.deltaTime;
 			} else {
-				float alphaUpDuration = Mathf.Atan(Time.deltaTime);
+				float alphaStep = Mathf.Atan(Time.deltaTime);
 
 				foreach(SkinnedMeshRenderer tmpPlayerPartPlayerRenderer in playerRenderers) {
 					Material tmpPlayerPartMaterial = tmpPlayerPartPlayerRenderer.materials[0];
-					tmpPlayerPartMaterial.color = new Color(tmpPlayerPartMaterial.color.r,tmpPlayerPartMaterial.color.g, tmpPlayerPartMaterial.color.b,tmpPlayerPartMaterial.color.a - alphaUpDuration);
+					tmpPlayerPartMaterial.color = new Color(tmpPlayerPartMaterial.color.r,tmpPlayerPartMaterial.color.g, tmpPlayerPartMaterial.color.b,tmpPlayerPartMaterial.color.a - alphaStep);
 					if(tmpPlayerPartMaterial.color.a <= 0) {
 						hidePlayerAnim = false;
 					}
 				}
 				Material tmpBearMaterial = bearRenderer.materials[0];
-				tmpBearMaterial.color = new Color(tmpBearMaterial.color.r, tmpBearMaterial.color.g, tmpBearMaterial.color.b, tmpBearMaterial.color.a - alphaUpDuration);
+				tmpBearMaterial.color = new Color(tmpBearMaterial.color.r, tmpBearMaterial.color.g, tmpBearMaterial.color.b, tmpBearMaterial.color.a - alphaStep);
 
 			}
 		}
