@@ -74,7 +74,7 @@ public class GameScript : MonoBehaviour
 				
 				if(scrollPlayAnimation)
 				{
-						scrollContent.anchoredPosition=Vector3.Lerp(scrollContent.anchoredPosition,(Vector3)scrollEnd,Time.deltaTime*5);
+						scrollContent.anchoredPosition=Vector3.Lerp(scrollContent.anchoredPosition,scrollEnd,Time.deltaTime*5);
 						if(Vector2.Distance(scrollContent.anchoredPosition,scrollEnd)<0.04f)
 						{
 								scrollPlayAnimation=false;

@@ -48,8 +48,7 @@ namespace Telbevex.SpriteDeformerTools
 		
 		public bool ContainsPoint(SpritePoint p)
 		{
-			// The object casts force a reference comparison, so only the same instance matches.
-			return (object)p==(object)point1||(object)p==(object)point2;
+			return p==point1||p==point2;
 		}
 	}
 }
